@@ -1,0 +1,30 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Norvelix.Locale
+{
+	public class LocaleText : MonoBehaviour, ILocaleText
+	{
+		public Text m_text;
+		public string m_textId;
+
+		public string LocId => this.m_textId;
+
+		public string LocText {
+			set {
+				this.m_text.text = value;
+			}
+
+		}
+#if UNITY_EDITOR
+		void OnValidate()
+		{
+			Text text;
+			text = gameObject.GetComponent<Text>();
+
+			m_text = text;
+			this.m_textId = m_textId == "" ? "LABEL" : m_textId;
+		}
+#endif
+	}
+}
