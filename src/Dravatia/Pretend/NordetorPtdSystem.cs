@@ -26,7 +26,7 @@ namespace Dravatia.Pretend {
 	/// <summary>
 	/// Game-wide system for music, purchases, scene locks and ads.
 	/// </summary>
-	public class NordetorPtdSystem : PtdSystem, IObserver<PostPurchaseSuccessEv> {
+	public class NordetorPtdSystem : PtdSystem, Norvelix.Generic.IObserver<PostPurchaseSuccessEv> {
 
 		[Header("More Games Link")]
 		public string MoreAndroid1 = "https://play.google.com/store/apps/details?id=com.example.moregames&hl=en";
@@ -248,6 +248,7 @@ namespace Dravatia.Pretend {
 			}
 			set {
 				m_sfxManager.Volume = value ? 1f : 0f;
+				m_ptdPersister.SoundVolume = m_sfxManager.Volume;
 			}
 		}
 
