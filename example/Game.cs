@@ -168,7 +168,7 @@ namespace Example {
 			GameObject popup = Child(store, "StorePopup");
 			NordetorPtdStoreView view = popup.AddComponent<NordetorPtdStoreView>();
 			view.m_bg = popup.AddComponent<Image>();
-			view.m_title = Label(popup, "Title", string.Empty);
+			view.m_title = Label(popup, "PopupTitle", string.Empty);
 			view.m_desc = Label(popup, "Description", string.Empty);
 			view.m_price = Label(popup, "Price", string.Empty);
 			store.AddComponent<StoreManager>().m_viewObj = popup;
