@@ -9,14 +9,14 @@ using Xunit;
 public class EngineTests : GameTest {
 	private class Probe : MonoBehaviour, ISystem, ISceneController {
 		public List<string> m_log;
+		public CavEngine m_engine;
 		public void InitSystem() => m_log.Add(gameObject.name + " init");
 		public void StartSystem(CavEngine gameEngine) => m_log.Add(gameObject.name + " start");
 		public void UpdateSystem(float dt) => m_log.Add(gameObject.name + " update");
 		public void OnChangeScene(int index) => m_log.Add(gameObject.name + " scene " + index);
 		public void InitSceneController(ISceneStarter sceneStarter) => m_log.Add(gameObject.name + " init");
-		public void StartSceneController(ISceneStarter sceneStarter) => m_log.Add(gameObject.name + " start " + (sceneStarter.Engine == Game0));
+		public void StartSceneController(ISceneStarter sceneStarter) => m_log.Add(gameObject.name + " start " + (sceneStarter.Engine == m_engine));
 		public void UpdateSceneController(float dt) => m_log.Add(gameObject.name + " update");
-		public CavEngine Game0;
 	}
 
 	private Probe AddProbe(GameObject parent, string name, List<string> log) {
@@ -24,7 +24,7 @@ public class EngineTests : GameTest {
 		obj.transform.SetParent(parent.transform, false);
 		Probe probe = obj.AddComponent<Probe>();
 		probe.m_log = log;
-		probe.Game0 = Game.Engine.GetComponent<CavEngine>();
+		probe.m_engine = Game.Engine.GetComponent<CavEngine>();
 		return probe;
 	}
 
