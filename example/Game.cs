@@ -63,7 +63,8 @@ namespace Example {
 			string[] words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
 			string answer = null;
 			if (words[0] == "wait") {
-				for (float time = 0f; time < float.Parse(words[1], CultureInfo.InvariantCulture); time += FrameTime) {
+				float seconds = float.Parse(words[1], CultureInfo.InvariantCulture);
+				for (float time = 0f; time < seconds; time += FrameTime) {
 					Frame();
 				}
 			}
