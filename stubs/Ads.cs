@@ -1,7 +1,8 @@
 // Stand-ins for the ad services: Unity Ads (UnityEngine.Advertisements), AdMob (GoogleMobileAds.Api),
 // Audience Network (AudienceNetwork), Kidoz (KidozSDK) and AppLovin. Ad services are not rebuilt: a
-// stand-in loads an ad on the next frame after it is asked to, prints the ad or banner a player would see,
-// and reports the ad watched to the end and closed on the next frame.
+// stand-in loads an ad on the next frame after it is asked to, prints the ad or banner a player would see
+// (and each Audience Network rewarded-video request), and reports the ad watched to the end and closed on
+// the next frame.
 using System;
 using StandIns;
 using UnityEngine;
@@ -17,7 +18,7 @@ namespace UnityEngine.Advertisements {
 		private static bool s_ready;
 
 		public static void Initialize(string gameId) => StandIn.Later(() => s_ready = true);
-		public static bool IsReady() => s_ready;
+		public static bool IsReady(string placementId = null) => s_ready;
 		public static void Show() => StandIn.Show("[ad] Unity Ads interstitial");
 
 		public static void Show(string placementId, ShowOptions options) {
@@ -91,7 +92,7 @@ namespace GoogleMobileAds.Api {
 		public BannerView(string adUnitId, AdSize adSize, AdPosition position) { m_position = position; }
 		public void LoadAd(AdRequest request) => StandIn.Later(() => OnAdLoaded?.Invoke(this, EventArgs.Empty));
 		public void Show() => StandIn.Show("[ad] AdMob banner at " + m_position);
-		public void Destroy() => StandIn.Show("[ad] AdMob banner removed");
+		public void Hide() => StandIn.Show("[ad] AdMob banner hidden");
 	}
 }
 
@@ -120,7 +121,10 @@ namespace AudienceNetwork {
 
 		public RewardedVideoAd(string placementId) { }
 		public void Register(GameObject gameObject) { }
-		public void LoadAd() => StandIn.Later(() => { if (!m_disposed) RewardedVideoAdDidLoad?.Invoke(); });
+		public void LoadAd() {
+			StandIn.Show("[ad] Audience Network rewarded video requested");
+			StandIn.Later(() => { if (!m_disposed) RewardedVideoAdDidLoad?.Invoke(); });
+		}
 		public void Dispose() => m_disposed = true;
 
 		public void Show() {

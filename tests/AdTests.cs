@@ -54,6 +54,19 @@ public class AdTests : GameTest, IRewardAdListener {
 		Assert.Equal(1, m_rewarded);
 	}
 
+	[Fact]
+	public void RewardedAd_NotReadyYet_FallsThrough_AndAudienceNetworkLoadsOnce() {
+		Game.Start();
+		Assert.False(new UnityAdReward(1).ShowReward(this));
+		AdRewardManager rewards = Sys<AdSystem>().GetManager<AdRewardManager>();
+		rewards.Show(this);
+		rewards.Show(this);
+		Assert.Equal(1, Printed("[ad] Audience Network rewarded video requested"));
+		Game.Frame();
+		rewards.Show(this);
+		Assert.Equal(1, Printed("[ad] Audience Network rewarded video"));
+	}
+
 	[Theory]
 	[InlineData(false)]
 	[InlineData(true)]
@@ -82,7 +95,9 @@ public class AdTests : GameTest, IRewardAdListener {
 		Game.Frame();
 		Assert.Equal(1, Printed("[ad] AdMob banner at Top"));
 		banner.Show(false);
-		Assert.Equal(1, Printed("[ad] AdMob banner removed"));
+		Assert.Equal(1, Printed("[ad] AdMob banner hidden"));
+		banner.Show(true);
+		Assert.Equal(2, Printed("[ad] AdMob banner at Top"));
 
 		var unity = new UnityAdInterstitial(new UnityAdData { m_gameIdAndroid = "game" });
 		Assert.True(unity.ShowInterstitial());

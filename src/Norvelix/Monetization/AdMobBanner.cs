@@ -35,7 +35,10 @@ namespace Norvelix.Monetization
         }
         public void Show(bool flag)
         {
-            m_banner.Destroy();
+            if (flag)
+                m_banner.Show();
+            else
+                m_banner.Hide();
         }
     }
 }

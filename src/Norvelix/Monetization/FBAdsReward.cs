@@ -55,6 +55,7 @@ namespace Norvelix.Monetization
 
         private void LoadAd()
         {
+            m_isLoading = true;
             m_rewarded = new AudienceNetwork.RewardedVideoAd(this.m_data.PlacementId);
 
                 m_rewarded.Register(this.m_manager.gameObject);

@@ -15,6 +15,10 @@ namespace Norvelix.Monetization
         public bool ShowReward(IRewardAdListener listener)
         {
             Debug.Log("show rewarded unity ads");
+            if (!Advertisement.IsReady("rewardedVideo"))
+            {
+                return false;
+            }
             var so = new ShowOptions();
             so.resultCallback += delegate (ShowResult obj)
             {
