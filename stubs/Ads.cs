@@ -22,11 +22,8 @@ namespace UnityEngine.Advertisements {
 		public static void Show() => StandIn.Show("[ad] Unity Ads interstitial");
 
 		public static void Show(string placementId, ShowOptions options) {
-			ShowResult result = s_ready ? ShowResult.Finished : ShowResult.Failed;
-			if (s_ready) {
-				StandIn.Show("[ad] Unity Ads " + placementId);
-			}
-			StandIn.Later(() => options.resultCallback?.Invoke(result));
+			StandIn.Show("[ad] Unity Ads " + placementId);
+			StandIn.Later(() => options.resultCallback?.Invoke(ShowResult.Finished));
 		}
 	}
 }
