@@ -85,8 +85,8 @@ namespace Dravatia.Pretend {
 
 						ShowReward(true);
 
-						foreach (IAchievementGiftObserver gift in m_giftObservers) {
-							gift.OnObtainedGift(m_gifts[i].m_id);
+						foreach (IAchievementGiftObserver observer in m_giftObservers) {
+							observer.OnObtainedGift(m_gifts[i].m_id);
 						}
 					}
 				}
@@ -97,7 +97,7 @@ namespace Dravatia.Pretend {
 					m_notifTweener.PlayExistingAll();
 				}
 
-				m_txtNotif.text = string.Format("You completed a task!");				
+				m_txtNotif.text = "You completed a task!";				
 				m_sfxManager.PlaySound("unlock_achievement");
 			}	
 		}
@@ -158,15 +158,15 @@ namespace Dravatia.Pretend {
 				m_rectTransform.Scale()
 			);
 
-			CGestureHandler orderingDragHandler = new CGestureHandler(rectScroll.gameObject);
-			orderingDragHandler.SetDraggable();
-			orderingDragHandler.OnStartSwipeListeners += (SwipeEventData ev) => {
+			CGestureHandler scrollDragHandler = new CGestureHandler(rectScroll.gameObject);
+			scrollDragHandler.SetDraggable();
+			scrollDragHandler.OnStartSwipeListeners += (SwipeEventData ev) => {
 				m_scrollable.OnBeginScroll();
 			};
-			orderingDragHandler.OnSwipingListeners += (SwipeEventData ev) => {
+			scrollDragHandler.OnSwipingListeners += (SwipeEventData ev) => {
 				m_scrollable.OnScroll(ev.Delta);
 			};
-			orderingDragHandler.OnEndSwipeListeners += (SwipeEventData ev) => {
+			scrollDragHandler.OnEndSwipeListeners += (SwipeEventData ev) => {
 				m_scrollable.OnEndScroll();
 			};
 
