@@ -19,10 +19,7 @@ namespace Norvelix.Locale
 #if UNITY_EDITOR
 		void OnValidate()
 		{
-			Text text;
-			text = gameObject.GetComponent<Text>();
-
-			m_text = text;
+			m_text = gameObject.GetComponent<Text>();
 			this.m_textId = m_textId == "" ? "LABEL" : m_textId;
 		}
 #endif

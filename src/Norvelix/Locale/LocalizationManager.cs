@@ -32,7 +32,7 @@ namespace Norvelix.Locale {
 				TextAsset json = (TextAsset) Resources.Load(m_path + "/" + m_prefix + langData.m_code, typeof (TextAsset));
 				var cj = new CJson ();
 				Dictionary<string, string> localizedText = cj.Deserialize (json.text);
-				m_localizedTexts.Add (langData.m_code.ToString(), localizedText);
+				m_localizedTexts.Add (langData.m_code, localizedText);
 			}
 
 		}
