@@ -123,10 +123,8 @@ namespace Dravatia.Pretend {
                 // Ads load only for players who own nothing and have not removed ads.
                 if (ShouldShowAds()) {
                     // ADS
-                    AdSystem adSys = gameEngine.GetSystem<AdSystem>();
-
                     // reward
-                    AdRewardManager rewardManager = adSys.GetManager<AdRewardManager>();
+                    AdRewardManager rewardManager = m_adsSystem.GetManager<AdRewardManager>();
 
                     // register reward
                     if (m_rewardFb.m_shouldLoad) {
@@ -146,14 +144,12 @@ namespace Dravatia.Pretend {
                     }
 
                     // interstitial
-                    AdInterstitialManager interstitialManager = adSys.GetManager<AdInterstitialManager>();
-
                     // Interstitial sources are registered once, so repeated starts do not add
                     // duplicates.
-                    if (!interstitialManager.HasInitialized) {
+                    if (!m_interstitialManager.HasInitialized) {
 
                         // init requirement
-                        interstitialManager.Init(m_interstitialAdsFrequency);
+                        m_interstitialManager.Init(m_interstitialAdsFrequency);
 
                         // register interstitial
                         if (m_kidozData.m_shouldLoad) {
@@ -163,16 +159,16 @@ namespace Dravatia.Pretend {
                             KidozSDK.Kidoz.initSuccess += (obj) => {
                                 KidozSDK.Kidoz.loadBanner(true, KidozSDK.Kidoz.BANNER_POSITION.TOP);
                             };
-                            interstitialManager.Add(new KidozInterstitial(m_interstitialKidoz.m_showOrder));
+                            m_interstitialManager.Add(new KidozInterstitial(m_interstitialKidoz.m_showOrder));
                         }
                         if (m_interstitialAdmob.m_shouldLoad) {
-                            interstitialManager.Add(new AdMobInterstitial(m_interstitialAdmob));
+                            m_interstitialManager.Add(new AdMobInterstitial(m_interstitialAdmob));
                         }
                         if (m_interstitialFacebook.m_shouldLoad) {
-                            interstitialManager.Add(new FBAdsInterstitial(m_interstitialFacebook, interstitialManager));
+                            m_interstitialManager.Add(new FBAdsInterstitial(m_interstitialFacebook, m_interstitialManager));
                         }
                         if (m_interstitialAppLovin.m_shouldLoad) {
-                            interstitialManager.Add(new AppLovinInterstitial(m_interstitialAppLovin));
+                            m_interstitialManager.Add(new AppLovinInterstitial(m_interstitialAppLovin));
                         }
                     }
                 }
