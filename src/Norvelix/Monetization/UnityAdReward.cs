@@ -19,15 +19,15 @@ namespace Norvelix.Monetization
             {
                 return false;
             }
-            var so = new ShowOptions();
-            so.resultCallback += delegate (ShowResult obj)
+            var options = new ShowOptions();
+            options.resultCallback += delegate (ShowResult result)
             {
-                if (obj == ShowResult.Finished)
+                if (result == ShowResult.Finished)
                 {
                     listener.OnRewarded();
                 }
             };
-            Advertisement.Show("rewardedVideo", so);
+            Advertisement.Show("rewardedVideo", options);
             return true;
         }
     }
